@@ -16,6 +16,7 @@ public class Boss06 : EnemyManager {
     private const float BeamShotMove = 0.5f;
     private const int NextActionFrame = 500;
     private const int StartFrame = 100;
+    private const int RestorationFrame = 120;
     [SerializeField]
     private List<SpriteRenderer> colorChangeSprite = new List<SpriteRenderer>();
     [SerializeField]
@@ -46,6 +47,7 @@ public class Boss06 : EnemyManager {
     private int actionSpan;
     private Boss06Core bossCore;
     private float beamMove = 1.0f;
+    private int breakCount;
 
     public Boss06Core BossCore {
         set {
@@ -244,6 +246,11 @@ public class Boss06 : EnemyManager {
 
             moveCount++;
         }
+        //  ブレイク中は一定時間で復活
+        else if ((life > 0) && !lastFlag && (++breakCount >= RestorationFrame)) {
+            breakCount = 0;
+            Restoration();
+        }
 
         // base.Update runs before the colour pass so BreakColor overrides whatever colour the base
         // sets this frame.
@@ -386,6 +393,13 @@ public class Boss06 : EnemyManager {
         // 爆発のコライダの消滅
         if (col)
             col.enabled = false;
+    }
+
+    /// <summary>
+    /// Reached after the death motion finishes, so the stage clear follows the defeat effects.
+    /// </summary>
+    protected override void DeadMotionEnd() {
+        SetGameClear();
     }
 
     private void Clamp() {

@@ -501,7 +501,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 			if (t.gameObject.activeSelf) {
 				EnemyManager enemyObj = t.GetComponent<EnemyManager>();
 				//サイズが小さいものは除外
-				if (enemyObj.size != EnemyManager.SizeType.Small) {
+				if (enemyObj.size != EffectManager.ExplosionSize.Small) {
 					if ((t.position - pos).magnitude <= 200) {
 						return enemyObj;
 					}

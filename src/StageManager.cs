@@ -71,6 +71,12 @@ public class StageManager : BaseGameObject
 
         if(enemyCreater.EndFlag == true)
         {
+            // Bosses set no clear in a challenge: it is cleared once the script's last enemy is gone.
+            if (GameManager.ChallengeFlag == true && enemyCreater.LastEnemy == false)
+            {
+                SingletonMonoBehaviour<GameManager>.Instance.GameClear = true;
+            }
+
             // After the enemy script ends, endCount counts up to endTime. At that frame, cleanup
             // runs once; the extra increment moves past endTime so it never repeats.
             if (endCount >= endTime)

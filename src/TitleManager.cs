@@ -39,6 +39,16 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager>
 			SingletonMonoBehaviour<BgmManager>.Instance.Play(BgmManager.BgmType.Title);
 		}
 
+		// Back from a game, the board shows its score, and takes a name when it ranked.
+		if (ScoreBoardMenu.NowScoreDispFlag)
+		{
+			if (ScoreRank >= 0)
+			{
+				scoreBoardMenu.SetNameEntry();
+			}
+			mainMenu.OpenMenu(scoreBoardMenu);
+		}
+
 		if (verText)
 		{
 			verText.text = "VER." + Application.version;
@@ -156,6 +166,8 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager>
 	GameObject titleLogo;
 	[SerializeField]
 	MenuManager mainMenu;
+	[SerializeField]
+	ScoreBoardMenu scoreBoardMenu;
 	[SerializeField]
 	AsciiFontManager anyKeyFont;
 	[SerializeField]
