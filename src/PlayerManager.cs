@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player's ship. It moves with the stick inside the field, shoots while Shot is held and
 /// drives its bomb charger with Bomb: holding charges, releasing fires, and a stocked bomb is used
-/// at the ship on the press. An enemy bullet or an enemy touching it costs a life, followed by a
+/// at the ship on the press. The charger counts the frames since the last shot, so a stock only
+/// builds up while the ship holds its fire. An enemy bullet or an enemy touching it costs a life, followed by a
 /// short invincibility; with no life left it is dead and gone from the field.
 /// </summary>
 public class PlayerManager : BaseGameObject {
@@ -37,9 +38,12 @@ public class PlayerManager : BaseGameObject {
 		pos.y = Mathf.Clamp(pos.y, -GameManager.GameScreenHeight / 2 + FieldMargin, GameManager.GameScreenHeight / 2 - FieldMargin);
 		transform.localPosition = pos;
 
-		//ショット
+		//ショット：撃っている間はボムのストックを作らない
 		if (InputController.GetButton(InputController.Button.Shot)) {
 			shotPoint.Shoot();
+			bombCharger.BombCreateShotCount = 0;
+		} else {
+			bombCharger.BombCreateShotCount++;
 		}
 
 		//ボム：押した時にストックがあれば使い、なければ押している間チャージして離すと撃つ

@@ -55,4 +55,125 @@ public class MenuTests
 		Assert.Equal(1, GameManager.Difficult);
 		Assert.Equal(0, GameManager.StageNum);
 	}
+
+	[Fact]
+	public void LockedChallengesAreSkippedAndAnOpenOneStartsItsScript()
+	{
+		Menus.OpenMain();
+		SaveData.data.scoreDifficult[0].clearStageNum = 6;
+		Play.Press("downArrow");
+		Play.Press("z");
+		var menu = (ChallengeMenu)Object.FindObjectOfType(typeof(ChallengeMenu));
+		Wait();
+		Assert.Equal(ChallengeMenu.ChallengeMax + 1, Menus.Rows(menu).Count);
+		Play.Press("downArrow");
+		Play.Press("downArrow");
+		Play.Frames(1);
+		// Challenges 3 to 10 are locked, so the cursor goes from 2 on to BACK.
+		Assert.Equal(Color.white, Menus.Rows(menu)[ChallengeMenu.ChallengeMax].fontColor);
+		Play.Press("upArrow");
+		Play.Press("z");
+
+		Play.Until(() => Scenes.Game, 60);
+		Assert.True(GameManager.ChallengeFlag);
+		Assert.Equal(1, GameManager.ChallengeNum);
+		Assert.Equal(1, GameManager.PlayerLife);
+	}
+
+	[Fact]
+	public void AClearedChallengeKeepsItsBestScore()
+	{
+		Play.Stage(6, true, 3);
+		Scenes.Player.SetColliderEnable(false);
+		Play.Until(() => Scenes.Game.GameClear, 1500);
+		GameManager.GameScore = 4321;
+		Play.Until(() => Scenes.Title, 600);
+		Play.Frames(2);
+		Assert.Equal(4321, SaveData.data.challengeScoreArray[3]);
+		Assert.Equal(-1, Scenes.Title.ScoreRank);
+	}
+
+	[Fact]
+	public void ARankedScoreTakesANameThatIsSaved()
+	{
+		string data = Play.Start();
+		Play.Frames(1);
+		GameManager.SetStaticData(2);
+		GameManager.GameScore = 5000;
+		ScoreBoardMenu.NowScoreDispFlag = true;
+		Play.Load("Title");
+		Play.Frames(1);
+		Assert.True(Scenes.ScoreBoard.gameObject.activeSelf);
+		Assert.Equal(0, Scenes.Title.ScoreRank);
+		Assert.Equal("YOUR SCORE   00005000", Menus.Field<AsciiFontManager>(Scenes.ScoreBoard, "nowScoreObj").text);
+
+		Play.Press("rightArrow");
+		Play.Press("z");
+		Play.Press("z");
+		Play.Press("x");
+		Play.Press("rightArrow");
+		Play.Press("z");
+		Play.Press("z");
+		Assert.Equal("BCC", SaveData.data.scoreDifficult[0].scoreArray[0].name);
+		Assert.Equal(2, SaveData.data.scoreDifficult[0].scoreArray[0].stageNum);
+		Assert.StartsWith("No. 1  BCC   3", Menus.Rows(Scenes.ScoreBoard)[0].text);
+
+		Play.Start(data);
+		Assert.Equal("BCC", SaveData.data.scoreDifficult[0].scoreArray[0].name);
+	}
+
+	[Fact]
+	public void TheBoardShowsEachDifficultyWithRowsGrowingIn()
+	{
+		Menus.OpenMain();
+		SaveData.data.scoreDifficult[1].scoreArray[0].score = 777;
+		Play.Press("downArrow");
+		Play.Press("downArrow");
+		Play.Press("z");
+		Assert.True(Scenes.ScoreBoard.gameObject.activeSelf);
+		Assert.Equal(0, Menus.Rows(Scenes.ScoreBoard)[0].transform.localScale.y, 2);
+		Wait();
+		Assert.Equal(1, Menus.Rows(Scenes.ScoreBoard)[0].transform.localScale.y, 2);
+		Play.Press("rightArrow");
+		Assert.Equal("HARD", Menus.Field<AsciiFontManager>(Scenes.ScoreBoard, "difficultText").text);
+		Assert.EndsWith("00000777", Menus.Rows(Scenes.ScoreBoard)[0].text);
+		Wait();
+		Play.Press("x");
+		Assert.True(Scenes.MainMenu.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheTutorialShowsALessonsPagesAndGoesBackToTheTitle()
+	{
+		Play.Start();
+		GameManager.SetStaticData(0, 0, false, false, true);
+		Play.Load("Game");
+		Play.Until(() => !Fade.Instance.IsChangeScene(), 70);
+		var menu = (TutorialMenu)Object.FindObjectOfType(typeof(TutorialMenu));
+		Assert.True(menu);
+		Assert.False(Scenes.Player.enabled);
+
+		Play.Press("z");
+		var manager = (TutorialManager)Object.FindObjectOfType(typeof(TutorialManager));
+		var message = Menus.Field<UnityEngine.UI.Text>(manager, "message");
+		Assert.Equal("Move with the arrow keys.", message.text);
+		Assert.False(menu.gameObject.activeSelf);
+		Assert.True(Scenes.Player.enabled);
+		Play.Press("z");
+		Assert.Equal("Hold X near items to charge.", message.text);
+		Assert.True(GameObject.Find("Arrow"));
+		Play.Frames(2);
+		Assert.NotEmpty(Scenes.Game.EnemyParent.GetComponentsInChildren<ItemScore>(false));
+		Play.Press("z");
+		Play.Press("z");
+		Assert.False(Menus.Field<GameObject>(manager, "messageBox").activeSelf);
+
+		Play.Frames(20);
+		Play.Press("enter");
+		Assert.True(menu.gameObject.activeSelf);
+		Wait();
+		Play.Press("upArrow");
+		Play.Press("z");
+		Play.Until(() => Scenes.Title, 60);
+	}
 }

@@ -16,6 +16,8 @@ static class Play
 	public static string Start(string dataFolder = null)
 	{
 		dataFolder ??= Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		// The run's statics as a new process has them.
+		GameManager.SetStaticData();
 		Scenes.Start(dataFolder);
 		return dataFolder;
 	}
@@ -48,12 +50,13 @@ static class Play
 		Frames(2);
 	}
 
-	/// <summary>A Game scene for a new run of the stage, after its start banner.</summary>
+	/// <summary>A Game scene for a new run of the stage, once it has faded in.</summary>
 	public static void Stage(int stageNum = 0, bool challenge = false, int challengeNum = 0)
 	{
 		Start();
 		GameManager.SetStaticData(stageNum, challengeNum, false, challenge, false, false, 0);
 		Load("Game");
+		Until(() => !Fade.Instance.IsChangeScene(), 70);
 	}
 
 	public static GameObject Spawn(string prefab, float x, float y)

@@ -271,7 +271,7 @@ namespace UnityEngine.InputSystem
 			JsonSerializer.Serialize(new {
 				bindings = actions.SelectMany(a => a.bindingArray.Where(b => !string.IsNullOrEmpty(b.overridePath))
 					.Select(b => new { action = a.map.name + "/" + a.name, id = b.id.ToString(), path = b.overridePath })).ToArray(),
-			});
+			}, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 
 		/// <summary>Applies saved overrides to the bindings with their ids; an empty string loads nothing.</summary>
 		public static void LoadBindingOverridesFromJson(this IInputActionCollection2 actions, string json, bool removeExisting = true)
