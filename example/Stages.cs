@@ -63,7 +63,8 @@ public static partial class Scenes
 		Enemy<Enemy08>("Enemy08", 32, -1, g => Stats(5, 100, 2, "Small", "shotPoint", Shot(g.transform, bullet, "num", 3, "range", 30f, "speed", 3f),
 			"moveEffectArray", new[] { Flame(g.transform, 4), Flame(g.transform, -4) }));
 		Enemy<Enemy09>("Enemy09", 32, -1, g => Stats(8, 200, 3, "Small", "anim", g.AddComponent<Animator>(), "moveEffect", Flame(g.transform),
-			"shotPoint", Shot(g.transform, bullet, "lookPlayer", true, "saveLookRot", true, "num", 1)));
+			"shotPoint", Shot(g.transform, bullet, "lookPlayer", true, "saveLookRot", true, "num", 1,
+				"shotEffect", Prefabs["MuzzleEffect"].GetComponent<EffectBullet>())));
 		Enemy<Enemy10>("Enemy10", 48, -1, g => Stats(20, 500, 5, "Middle",
 			"shotPointSide", new[] { Shot(g.transform, bullet, "num", 1), Shot(g.transform, bullet, "num", 1) },
 			"shotPointWing", new[] { Shot(g.transform, bullet), Shot(g.transform, bullet) },
@@ -120,6 +121,7 @@ public static partial class Scenes
 	static GameObject Boss03()
 	{
 		GameObject g = Body("Boss03", holder, 96);
+		Prefabs["Boss03"] = g;
 		GameObject tail = Body("Tail", g.transform, 32, 1, 56, -24);
 		var tailParts = Add<Boss03Tail>(tail, Stats(500, 5000, 5, "Middle", "shotPoint", Shot(tail.transform, EnemyBullet, "lookPlayer", true)));
 		var wings = Enumerable.Range(0, 2).Select(i => Obj("Wing" + i, g.transform, 16, i == 0 ? 48 : -48)).ToArray();
@@ -141,6 +143,7 @@ public static partial class Scenes
 	static GameObject Boss04(string name, params (int, int, float, float)[] pops)
 	{
 		GameObject g = Obj(name, holder, 200, 0);
+		Prefabs[name] = g;
 		Renderer(g, 64, 64);
 		g.transform.localScale = new Vector3(-1, 1, 1);
 		Add<Boss04>(g, Stats(1, 0, 0, "Large", "enemyCreater", Creater("EnemyCreater", g.transform, true, pops), "endFrame", 120));
@@ -150,6 +153,7 @@ public static partial class Scenes
 	static GameObject Boss05()
 	{
 		GameObject g = Obj("Boss05", holder, 160, 0);
+		Prefabs["Boss05"] = g;
 		Renderer(g, 128, 128);
 		g.transform.localScale = new Vector3(-1, 1, 1);
 		var gates = Enumerable.Range(0, 2).Select(i => Body("Gungate" + i, g.transform, 24, 1, 0, i == 0 ? 80 : -80)).ToArray();
@@ -175,6 +179,7 @@ public static partial class Scenes
 	static GameObject Boss06()
 	{
 		GameObject g = Body("Boss06", holder, 128, -1, 180, 0);
+		Prefabs["Boss06"] = g;
 		GameObject arm = Obj("Arm", g.transform, -40, 0);
 		var armors = Enumerable.Range(0, 2).Select(i => Obj("Armor" + i, g.transform, 0, i == 0 ? 48 : -48)).ToArray();
 		foreach (GameObject a in armors) Renderer(a, 48, 24);

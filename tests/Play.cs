@@ -59,6 +59,25 @@ static class Play
 		Until(() => !Fade.Instance.IsChangeScene(), 70);
 	}
 
+	/// <summary>A Game scene with the enemy placement editor on, so no stage starts.</summary>
+	public static void Editor()
+	{
+		Start();
+		SceneManager.LoadScene("Game");
+		Frames(1);
+		Scenes.Editor.gameObject.SetActive(true);
+		Frames(1);
+		Scenes.Player.SetColliderEnable(false);
+	}
+
+	/// <summary>A player bullet at the point, as if shot there.</summary>
+	public static void Shoot(Vector3 at)
+	{
+		Bullet b = UnityEngine.Object.Instantiate(Scenes.Prefabs["PlayerBullet"].GetComponent<Bullet>());
+		b.transform.SetParent(Scenes.Game.PlayerBulletParent.transform);
+		b.transform.localPosition = at;
+	}
+
 	public static GameObject Spawn(string prefab, float x, float y)
 	{
 		GameObject g = UnityEngine.Object.Instantiate(Scenes.Prefabs[prefab]);
