@@ -87,6 +87,12 @@ public class DataTests
 			// A new process: after the title's logo, x opens the menu and pushes GAME START.
 			string[] shown = Play.Example(data, "200", "5 x", "30", "5 x", "5");
 			Assert.Contains(shown, l => l.EndsWith("text Row0: START"));
+			// Escape cancels a rebinding and keeps the key.
+			InputController.Rebiding(InputController.BindingId.Bomb);
+			Play.Frames(1);
+			Play.Frames(8, "escape");
+			Play.Frames(1, "z");
+			Assert.True(InputController.GetButton(InputController.Button.Bomb));
 		} finally {
 			InputController.DefaultKeybind();
 		}

@@ -94,6 +94,24 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void TheTenthChallengeHasItsOwnMusicAndItsStoryOnce()
+	{
+		Play.Stage(6, true, 9);
+		Assert.Equal("Boss01 intro", Scenes.BgmSources[0].clip.name);
+		Scenes.Player.SetColliderEnable(false);
+		Play.Until(() => Scenes.Story, 1500);
+		Play.Frames(1);
+		Assert.Equal(9, StoryManager.StoryId);
+		Assert.True(SaveData.data.storyOpenArray[9]);
+		Assert.True(Steamworks.SteamUserStats.GetStat("challengeClear", out int stat) && stat == 1);
+
+		GameManager.SetStaticData(6, 9, false, true);
+		Play.Load("Game");
+		Scenes.Player.SetColliderEnable(false);
+		Play.Until(() => Scenes.Title, 1500);
+	}
+
+	[Fact]
 	public void ARankedScoreTakesANameThatIsSaved()
 	{
 		string data = Play.Start();
