@@ -23,7 +23,7 @@ namespace Steamworks
 		public static explicit operator ulong(CGameID id) => id.m_GameID;
 	}
 
-	public enum EResult { k_EResultOK = 1, k_EResultFail = 2 }
+	public enum EResult { k_EResultOK = 1 }
 
 	public struct UserStatsReceived_t
 	{

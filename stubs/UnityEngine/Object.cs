@@ -125,7 +125,7 @@ namespace UnityEngine
 		}
 
 		static bool IsSerialized(FieldInfo f) =>
-			!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0 &&
+			!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) &&
 			(f.IsPublic || f.IsDefined(typeof(SerializeField))) && IsSerializable(f.FieldType);
 
 		static bool IsSerializable(Type t)
