@@ -25,9 +25,8 @@ public class BombTests
 		Play.Until(() => Live<Bomb>().Length > 0, 60);
 		Bomb bomb = Live<Bomb>()[0];
 		Assert.Equal(3, bomb.itemCount);
-		Bullet b = Object.Instantiate(Scenes.EnemyBullet);
-		b.transform.SetParent(Scenes.Game.EnemyBulletParent.transform);
-		b.transform.localPosition = bomb.transform.localPosition;
+		Play.EnemyShot(bomb.transform.localPosition);
+		Bullet b = Scenes.Game.EnemyBulletParent.GetComponentsInChildren<Bullet>(false).Single();
 		Play.Frames(2);
 		Assert.False(b);
 	}
@@ -57,9 +56,7 @@ public class BombTests
 		GameManager.AddPlayerLife = 2;
 		for (int i = 0; i < 2; i++) {
 			Play.Spawn("Enemy13", 0, 100 * i).GetComponent<EnemyManager>().life = 1;
-			Bullet b = Object.Instantiate(Scenes.Prefabs["PlayerBullet"].GetComponent<Bullet>());
-			b.transform.SetParent(Scenes.Game.PlayerBulletParent.transform);
-			b.transform.localPosition = new Vector3(0, 100 * i, 0);
+			Play.Shoot(new Vector3(0, 100 * i, 0));
 		}
 		Play.Frames(2);
 		Assert.Equal(2, Scenes.Game.EnemyDestroyCount);

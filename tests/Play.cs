@@ -78,6 +78,13 @@ static class Play
 		b.transform.localPosition = at;
 	}
 
+	public static void EnemyShot(Vector3 at)
+	{
+		Bullet b = UnityEngine.Object.Instantiate(Scenes.EnemyBullet);
+		b.transform.SetParent(Scenes.Game.EnemyBulletParent.transform);
+		b.transform.localPosition = at;
+	}
+
 	public static GameObject Spawn(string prefab, float x, float y)
 	{
 		GameObject g = UnityEngine.Object.Instantiate(Scenes.Prefabs[prefab]);

@@ -6,20 +6,6 @@ public class PlayTests
 {
 	static EnemyManager Enemy(string prefab, float x, float y) => Play.Spawn(prefab, x, y).GetComponent<EnemyManager>();
 
-	static void Shoot(float x, float y)
-	{
-		Bullet b = Object.Instantiate(Scenes.Prefabs["PlayerBullet"].GetComponent<Bullet>());
-		b.transform.SetParent(Scenes.Game.PlayerBulletParent.transform);
-		b.transform.localPosition = new Vector3(x, y, 0);
-	}
-
-	static void EnemyShot(float x, float y)
-	{
-		Bullet b = Object.Instantiate(Scenes.EnemyBullet);
-		b.transform.SetParent(Scenes.Game.EnemyBulletParent.transform);
-		b.transform.localPosition = new Vector3(x, y, 0);
-	}
-
 	[Fact]
 	public void ShotsInFrontOfAnEnemyScoreTheHitsAndTheKill()
 	{
@@ -38,7 +24,7 @@ public class PlayTests
 		Play.Stage();
 		EnemyManager e = Enemy("Enemy13", 0, 100);
 		e.life = 1;
-		Shoot(0, 100);
+		Play.Shoot(new Vector3(0, 100, 0));
 		Play.Frames(2);
 		Assert.False(e);
 		Assert.Equal(2, Scenes.Game.EnemyParent.GetComponentsInChildren<ItemScore>(false).Length);
@@ -50,19 +36,19 @@ public class PlayTests
 	{
 		Play.Stage();
 		PlayerManager player = Scenes.Player;
-		EnemyShot(-200, 0);
+		Play.EnemyShot(new Vector3(-200, 0, 0));
 		Play.Frames(2);
 		Assert.Equal(2, player.life);
 		Assert.True(GameManager.DamageFlag);
 		Assert.Equal("@X2", Menus.Field<AsciiFontManager>(Scenes.Game, "textLife").text);
 
-		EnemyShot(-200, 0);
+		Play.EnemyShot(new Vector3(-200, 0, 0));
 		Play.Frames(2);
 		Assert.Equal(2, player.life);
 
 		player.life = 1;
 		Play.Frames(120);
-		EnemyShot(-200, 0);
+		Play.EnemyShot(new Vector3(-200, 0, 0));
 		Play.Frames(3);
 		Assert.True(player.GetDeadFlag());
 		Assert.True(Scenes.GameOverMenu.gameObject.activeSelf);
@@ -106,7 +92,7 @@ public class PlayTests
 		Play.Stage();
 		GameManager.GameScore = 500;
 		Scenes.Player.life = 1;
-		EnemyShot(-200, 0);
+		Play.EnemyShot(new Vector3(-200, 0, 0));
 		Play.Until(() => Scenes.GameOverMenu.gameObject.activeSelf, 5);
 		Play.Frames(12);
 		Play.Press("z");
@@ -118,7 +104,7 @@ public class PlayTests
 
 		Scenes.Player.life = 1;
 		Play.Frames(120);
-		EnemyShot(-200, 0);
+		Play.EnemyShot(new Vector3(-200, 0, 0));
 		Play.Until(() => Scenes.GameOverMenu.gameObject.activeSelf, 5);
 		Play.Frames(12);
 		Play.Press("downArrow");
