@@ -100,7 +100,8 @@ public static partial class Scenes
 		Add<FontEffect>(font, "font", Text("Score", font.transform, 0, 0, "", true), "fontPoint", Text("Point", font.transform, 0, -16, "PTS", true),
 			"fontHit", Text("Hit", font.transform, 0, 16, "", true));
 
-		Add<AfterimageItem>(Template("AfterimageItem", 32, 32), "sprite", Prefabs["AfterimageItem"].GetComponent<SpriteRenderer>());
+		GameObject afterimage = Template("AfterimageItem", 32, 32);
+		Add<AfterimageItem>(afterimage, "sprite", afterimage.GetComponent<SpriteRenderer>());
 		GameObject blow = Template("BlowEffect", 16, 16);
 		Add<BlowEffect>(blow, "sprite", blow.GetComponent<SpriteRenderer>(), "spriteList", new[] { Sprite(16, 16), Sprite(8, 16) });
 		GameObject charge = Obj("ChargeEffect", holder);
@@ -179,7 +180,7 @@ public static partial class Scenes
 		ring.AddComponent<CircleDraw>();
 		GameObject bomb = Template("Bomb", 16, 16);
 		Collider(bomb, "PlayerBullet", 8);
-		Add<Bomb>(bomb, "sprite", bomb.GetComponent<SpriteRenderer>(), "bombEffect", Anime("BombSpark").GetComponent<SimpleSpriteAnime>(),
+		Add<Bomb>(bomb, "sprite", bomb.GetComponent<SpriteRenderer>(), "bombEffect", Anime("BombSpark"),
 			"circleDraw", ring.GetComponent<CircleDraw>(), "damage", 2, "speed", 0f);
 
 		GameObject bullet = Template("BombBullet", 16, 16);
