@@ -71,8 +71,10 @@ public class StageManager : BaseGameObject
 
         if(enemyCreater.EndFlag == true)
         {
-            // Bosses set no clear in a challenge: it is cleared once the script's last enemy is gone.
-            if (GameManager.ChallengeFlag == true && enemyCreater.LastEnemy == false)
+            // Bosses set no clear in a challenge: it is cleared once the script's last enemy is gone,
+            // and only while its banner has not been shown, so the clear runs once.
+            if (GameManager.ChallengeFlag == true && enemyCreater.LastEnemy == false
+                && stageClearObj && stageClearObj.activeSelf == false)
             {
                 SingletonMonoBehaviour<GameManager>.Instance.GameClear = true;
             }

@@ -81,16 +81,26 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AClearedChallengeKeepsItsBestScore()
+	public void AClearedChallengeKeepsItsBestScoreAndOpensTheNextOnce()
 	{
-		Play.Stage(6, true, 3);
+		Play.Stage(6, true, 0);
+		SaveData.data.scoreDifficult[0].clearStageNum = 5;
 		Scenes.Player.SetColliderEnable(false);
 		Play.Until(() => Scenes.Game.GameClear, 1500);
 		GameManager.GameScore = 4321;
 		Play.Until(() => Scenes.Title, 600);
 		Play.Frames(2);
-		Assert.Equal(4321, SaveData.data.challengeScoreArray[3]);
+		Assert.Equal(4321, SaveData.data.challengeScoreArray[0]);
 		Assert.Equal(-1, Scenes.Title.ScoreRank);
+		Assert.Equal(6, SaveData.data.scoreDifficult[0].clearStageNum);
+
+		Play.Until(() => Scenes.MainMenu.gameObject.activeSelf, 200, "z");
+		Play.Until(() => !Fade.Instance.IsChangeScene() && Scenes.MainMenu.AnimeEnd(), 100);
+		Play.Press("downArrow");
+		Play.Press("z");
+		var menu = (ChallengeMenu)Object.FindObjectOfType(typeof(ChallengeMenu));
+		Wait();
+		Assert.Equal(new[] { false, false, true }, Menus.Field<System.Collections.Generic.List<bool>>(menu, "notOpenList").Take(3));
 	}
 
 	[Fact]
