@@ -58,12 +58,20 @@ public static partial class Scenes
 			"textScore", Text("Score", ui.transform, -200, 224, ""), "textScoreHead", Text("ScoreHead", ui.transform, -300, 224, "SCORE"),
 			"textLife", Text("Life", ui.transform, -300, -224, ""), "textItemNum", Text("ItemNum", ui.transform, -200, -224, ""),
 			"pauseMenu", PauseMenu, "gameOverMenu", GameOverMenu, "destroyCountEffect", countEffect,
-			"startFont", start.GetComponent<StageStartFont>(), "oneUpFont", Text("OneUp", ui.transform, 0, -200, "1UP", true, false).gameObject,
+			"startFont", start.GetComponent<StageStartFont>(), "oneUpFont", OneUp(ui.transform),
 			"editorManager", Editor, "extendItemNumList", new[] { 10, 20, 30 }, "enemyPiece", Prefabs["EnemyPiece"],
 			"tutorialManager", BuildTutorial());
 	}
 
 	static T Prefab<T>(string name) => Prefabs[name].GetComponent<T>();
+
+	/// <summary>The 1UP text, which hides itself again after two seconds.</summary>
+	static GameObject OneUp(Transform ui)
+	{
+		GameObject g = Text("OneUp", ui, 0, -200, "1UP", true, false).gameObject;
+		Add<SimpleSpriteAnime>(g, "spriteList", new[] { Sprite(16, 16) }, "playType", "Wait", "span", 120);
+		return g;
+	}
 
 	/// <summary>A prefab under the inactive holder, remembered by name.</summary>
 	static GameObject Template(string name, int width, int height)
@@ -104,6 +112,7 @@ public static partial class Scenes
 		Add<AfterimageItem>(afterimage, "sprite", afterimage.GetComponent<SpriteRenderer>());
 		GameObject blow = Template("BlowEffect", 16, 16);
 		Add<BlowEffect>(blow, "sprite", blow.GetComponent<SpriteRenderer>(), "spriteList", new[] { Sprite(16, 16), Sprite(8, 16) });
+		blow.AddComponent<InvisibleDestory>();
 		GameObject charge = Obj("ChargeEffect", holder);
 		Prefabs["ChargeEffect"] = charge;
 		Add<ChargeEffect>(charge, "sprite", new[] { Sprite(8, 8), Sprite(4, 4) }, "endTime", 60);
@@ -194,8 +203,10 @@ public static partial class Scenes
 	{
 		GameObject quick = Template("BombQuick", 2, 2);
 		Collider(quick, "PlayerBullet", 1);
-		var anim = Add<GameObjectAnime>(quick, "endTime", 60);
-		return Add<BombQuick>(quick, "sprite", quick.GetComponent<SpriteRenderer>(), "anim", anim, "damage", 5, "speed", 0f);
+		// BombQuick first: its Start sets the limit that GameObjectAnime's Start reads.
+		var bomb = Add<BombQuick>(quick, "sprite", quick.GetComponent<SpriteRenderer>(), "damage", 5, "speed", 0f);
+		Set(bomb, "anim", Add<GameObjectAnime>(quick, "endTime", 60));
+		return bomb;
 	}
 
 	/// <summary>The tutorial prefab: its menu, message box and two lessons of pages.</summary>

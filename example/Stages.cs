@@ -35,6 +35,16 @@ public static partial class Scenes
 		return g.AddComponent<MoveEffect>();
 	}
 
+	/// <summary>An Animator whose trigger plays a clip of events: (time in seconds, method name).</summary>
+	static Animator Animation(GameObject g, string trigger, params (float time, string function)[] events)
+	{
+		var clip = new AnimationClip { name = trigger };
+		foreach (var (time, function) in events) clip.AddEvent(new AnimationEvent { time = time, functionName = function });
+		Animator animator = g.AddComponent<Animator>();
+		StandIn.SetClip(animator, trigger, clip);
+		return animator;
+	}
+
 	/// <summary>A value of a struct or class the game keeps private, with its fields set.</summary>
 	static object Private(Type outer, string name, params object[] fields)
 	{
@@ -69,7 +79,7 @@ public static partial class Scenes
 			"shotPointSide", new[] { Shot(g.transform, bullet, "num", 1), Shot(g.transform, bullet, "num", 1) },
 			"shotPointWing", new[] { Shot(g.transform, bullet), Shot(g.transform, bullet) },
 			"shotPointCenter", Shot(g.transform, Prefabs["BulletSpark"].GetComponent<Bullet>(), "lookPlayer", true, "num", 1, "speed", 3f),
-			"anim", g.AddComponent<Animator>(), "moveEffect", Flame(g.transform)));
+			"anim", Animation(g, "Attack", (1f, "ShotWing")), "moveEffect", Flame(g.transform)));
 		Enemy<Enemy11>("Enemy11", 32, -1, g => Stats(5, 100, 2, "Small", "shotPoint", Shot(g.transform, bullet, "lookPlayer", true, "num", 1),
 			"moveEffects", new[] { Flame(g.transform, 4), Flame(g.transform, -4) }));
 		Enemy<Enemy12>("Enemy12", 48, -1, g => {
@@ -125,7 +135,7 @@ public static partial class Scenes
 		GameObject tail = Body("Tail", g.transform, 32, 1, 56, -24);
 		var tailParts = Add<Boss03Tail>(tail, Stats(500, 5000, 5, "Middle", "shotPoint", Shot(tail.transform, EnemyBullet, "lookPlayer", true)));
 		var wings = Enumerable.Range(0, 2).Select(i => Obj("Wing" + i, g.transform, 16, i == 0 ? 48 : -48)).ToArray();
-		var boss = Add<Boss03>(g, Stats(6000, 50000, 10, "Boss", "destroyTime", 120, "tailAnimetor", tail.AddComponent<Animator>(),
+		var boss = Add<Boss03>(g, Stats(6000, 50000, 10, "Boss", "destroyTime", 120, "tailAnimetor", Animation(tail, "Attack", (0.5f, "Shoot"), (2f, "SetBossMove")),
 			"subWingAnimetor", wings.Select(w => w.AddComponent<Animator>()).ToArray(),
 			"partsSprites", wings.Select(w => Renderer(w, 48, 16)).ToList(),
 			"moveEffectArray", new[] { Flame(g.transform, 16), Flame(g.transform, -16) },
@@ -166,7 +176,12 @@ public static partial class Scenes
 			"gungateAnime", gates.Select(gate => gate.AddComponent<Animator>()).ToList(),
 			"bombgateAnime", new[] { Obj("BombGate", g.transform).AddComponent<Animator>() },
 			"laserShotPoint", new[] { Shot(g.transform, Prefabs["Beam"].GetComponent<Bullet>(), "speed", 20f, "shootSpan", 200) },
-			"frontShotPoint", new[] { Shot(gates[0].transform, EnemyBullet, "num", 3), Shot(gates[1].transform, EnemyBullet, "num", 3) },
+			// On the body where the gates are: they fire once their gate is gone.
+			"frontShotPoint", gates.Select(gate => {
+				ShotPoint front = Shot(g.transform, EnemyBullet, "num", 3);
+				front.transform.localPosition = gate.transform.localPosition;
+				return front;
+			}).ToArray(),
 			"enemyList", cores.Concat(new[] { shield, armor }).Concat(gates).ToList()));
 		foreach (GameObject core in cores) Add<Boss05Parts>(core, Stats(300, 5000, 5, "Middle", "boss", boss));
 		foreach (GameObject gate in gates) {
@@ -264,7 +279,7 @@ public static partial class Scenes
 			Stage("Stage1", Boss04("Boss04", (60, Enemy13, 360, 0), (90, Enemy13, 360, 0)), "Stage01", "Boss01",
 				new[] { (60, Enemy13, 360f, 0f), (60, Enemy13, 360f, 0f), (30, Enemy08, 360f, 160f), (60, Enemy13, 360f, 0f) }),
 			Stage("Stage2", boss03, "Stage02", "Boss01",
-				new[] { (60, Enemy09, 360f, 100f), (60, Enemy09, 360f, -100f), (90, Enemy10, 360f, 0f), (90, Enemy12, 360f, 60f), (90, Enemy17, 360f, -60f) }),
+				new[] { (60, Enemy09, 360f, 100f), (60, Enemy09, 360f, -100f), (90, Enemy10, -400f, 0f), (90, Enemy12, 360f, 60f), (90, Enemy17, 360f, -60f) }),
 			Stage("Stage3", Boss05(), "Stage03", "Boss01",
 				new[] { (60, Enemy14, -400f, 300f), (60, Enemy15, 360f, 120f), (60, Enemy16, 360f, 0f), (60, Enemy18, 400f, 0f) }),
 			Stage("Stage4", Boss04("Boss04b", (30, Enemy11, -360, 100), (30, Enemy11, -360, -100)), "Stage04", "Boss01",

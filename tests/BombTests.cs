@@ -42,11 +42,18 @@ public class BombTests
 		Assert.Equal(Bomb.OneLevelItemNum * 2000, GameManager.GameScore);
 		Assert.True(Object.FindObjectOfType(typeof(BombStockEffect)));
 
+		var enemy = Play.Spawn("Enemy13", -150, 0).GetComponent<EnemyManager>();
+		enemy.life = 1000;
 		Play.Press("x");
-		Assert.Single(Live<BombQuick>());
+		BombQuick quick = Live<BombQuick>().Single();
 		Assert.False(Scenes.Player.GetBombStock());
 		Play.Frames(1);
 		Assert.False(Object.FindObjectOfType(typeof(BombStockEffect)));
+		// It grows to its limit, 100 for one level of items, then goes.
+		Play.Frames(55);
+		Assert.True(quick.transform.localScale.x > 90);
+		Assert.True(enemy.life < 1000);
+		Play.Until(() => !quick, 10);
 	}
 
 	[Fact]
@@ -81,5 +88,7 @@ public class BombTests
 		Assert.Equal(GameManager.StartPlayerLife + 1, Scenes.Player.life);
 		Assert.Equal("0/20", Menus.Field<AsciiFontManager>(Scenes.Game, "textItemNum").text);
 		Assert.NotNull(GameObject.Find("OneUp"));
+		Play.Frames(125);
+		Assert.Null(GameObject.Find("OneUp"));
 	}
 }

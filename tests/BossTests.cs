@@ -15,11 +15,18 @@ public class BossTests
 	}
 
 	[Fact]
-	public void Boss03BreaksItsPartsBelowItsLifeMarkAndClearsWhenDefeated()
+	public void Boss03AttacksWithItsTailBreaksItsPartsBelowItsLifeMarkAndClearsWhenDefeated()
 	{
 		Play.Editor();
 		var boss = Boss<Boss03>("Boss03");
-		Play.Frames(250);
+		// The tail's attack clip fires its gun, then sends the body, which has drifted left, back.
+		var tail = boss.gameObject.GetComponentsInChildren<Boss03Tail>(false).Single();
+		var tailGun = Menus.Field<ShotPoint>(tail, "shotPoint").gameObject;
+		Play.Until(() => Play.Fired(tailGun), 1200);
+		Assert.Equal(120, boss.transform.localPosition.x, 0);
+		Play.Frames(300);
+		Assert.InRange(boss.transform.localPosition.x, 198f, 202f);
+
 		var parts = Menus.Field<EnemyManager[]>(boss, "destroyParts");
 		boss.life = 4000;
 		Play.Frames(2);
@@ -47,11 +54,15 @@ public class BossTests
 	}
 
 	[Fact]
-	public void Boss05FallsWhenBothOfItsCoresAreBroken()
+	public void Boss05FiresItsFrontGunsOnceTheirGatesAreBrokenAndFallsWhenBothCoresAre()
 	{
 		Play.Editor();
 		var boss = Boss<Boss05>("Boss05");
 		Play.Frames(2);
+		foreach (var gate in boss.gameObject.GetComponentsInChildren<EnemyGungate>(false)) Kill(gate);
+		var guns = Menus.Field<System.Collections.Generic.List<ShotPoint>>(boss, "frontShotPoint").Select(s => s.gameObject).ToList();
+		Play.Until(() => guns.All(Play.Fired), 850);
+
 		var cores = boss.gameObject.GetComponentsInChildren<Boss05Parts>(false);
 		Assert.Equal(2, cores.Length);
 		Kill(cores[0]);

@@ -36,6 +36,7 @@ public class EffectTests
 		Vector3 from = debris.transform.localPosition;
 		Play.Frames(10);
 		Assert.True(debris.transform.localPosition.x > from.x);
+		Play.Until(() => !debris, 120);
 
 		var charge = Object.Instantiate(Scenes.Prefabs["ChargeEffect"]);
 		Play.Frames(10);

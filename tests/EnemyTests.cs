@@ -33,6 +33,15 @@ public class EnemyTests
 	}
 
 	[Fact]
+	public void Enemy10FiresItsWingGunsFromItsAttackClip()
+	{
+		Play.Editor();
+		var e = Play.Spawn("Enemy10", -400, 0).GetComponent<Enemy10>();
+		var wings = Menus.Field<ShotPoint[]>(e, "shotPointWing").Select(s => s.gameObject).ToList();
+		Play.Until(() => wings.All(Play.Fired), 250);
+	}
+
+	[Fact]
 	public void ABombBulletEndsInABurstThatGoesWhenItHasFired()
 	{
 		Play.Editor();

@@ -85,6 +85,10 @@ static class Play
 		b.transform.localPosition = at;
 	}
 
+	/// <summary>Whether an enemy bullet that the shot point fired is out.</summary>
+	public static bool Fired(GameObject shotPoint) =>
+		Scenes.Game.EnemyBulletParent.GetComponentsInChildren<Bullet>(false).Any(b => b.CreaterObj == shotPoint);
+
 	public static GameObject Spawn(string prefab, float x, float y)
 	{
 		GameObject g = UnityEngine.Object.Instantiate(Scenes.Prefabs[prefab]);

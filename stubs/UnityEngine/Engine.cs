@@ -1,7 +1,8 @@
 // The stand-in engine's frame loop, in place of Unity's player: it sends the messages Unity
 // sends (found by name on the most derived type, private ones too), resumes coroutines, tracks
 // visibility, destroys at the end of the frame and loads scenes. StandIn is all the host gets
-// beside Unity's own API: start on a first scene, run one frame, set the held keys.
+// beside Unity's own API: start on a first scene, run one frame, set the held keys, and tell an
+// Animator which clip a trigger plays.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +37,9 @@ namespace UnityEngine
 
 		/// <summary>The keyboard keys held from the next frame on, by Input System control name.</summary>
 		public static void SetKeys(IEnumerable<string> keys) => Keyboard.current.SetHeld(keys);
+
+		/// <summary>The clip that the trigger starts on the Animator, as its controller says in Unity.</summary>
+		public static void SetClip(Animator animator, string trigger, AnimationClip clip) => animator.SetClip(trigger, clip);
 	}
 
 	enum Message { Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnBecameInvisible }
