@@ -130,8 +130,11 @@ public class BgmManager : SingletonMonoBehaviour<BgmManager> {
 			}
 		}
 
-		if(SourceLoop && ClipList[(int)type].loop) {
+		if(SourceLoop) {
 			SourceLoop.Stop();
+		}
+
+		if(SourceLoop && ClipList[(int)type].loop) {
 			SourceLoop.clip = ClipList[(int)type].loop;
 
 			// The loop is scheduled on the DSP clock to start when the intro ends, so there is no

@@ -186,7 +186,7 @@ public class EnemyManager : BaseGameObject
             for (int i = 0; i < hitNum; i++)
             {
                 //途中で引き取らないようにガード
-                if (enabled == false || gameObject.activeSelf == false)
+                if (enabled == false || gameObject.activeSelf == false || life <= 0)
                     break;
 
                 Bullet bullet = Common.arrayWork[i].GetComponent<Bullet>();

@@ -243,12 +243,12 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
 				if (!PracticeFlag) {
 
-					// Progress is stored as StageNum + ChallengeNum. A hard clear also overwrites
-					// normal's count.
+					// Progress is stored as StageNum + ChallengeNum. A hard clear also
+					// raises normal's count when it is lower.
 					if (SaveData.data.scoreDifficult[Difficult].clearStageNum < StageNum + ChallengeNum){
 						SaveData.data.scoreDifficult[Difficult].clearStageNum = StageNum + ChallengeNum;
 
-						if(Difficult >= 1){
+						if(Difficult >= 1 && SaveData.data.scoreDifficult[0].clearStageNum < StageNum + ChallengeNum){
 							SaveData.data.scoreDifficult[0].clearStageNum = StageNum + ChallengeNum;
 						}
 						//クリアしたステージ数をリザルトを見た直後に記録
@@ -501,7 +501,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 			if (t.gameObject.activeSelf) {
 				EnemyManager enemyObj = t.GetComponent<EnemyManager>();
 				//サイズが小さいものは除外
-				if (enemyObj.size != EffectManager.ExplosionSize.Small) {
+				if (enemyObj && enemyObj.size != EffectManager.ExplosionSize.Small) {
 					if ((t.position - pos).magnitude <= 200) {
 						return enemyObj;
 					}

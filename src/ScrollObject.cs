@@ -16,7 +16,7 @@ public class ScrollObject : BaseGameObject
   void Update()
   {
     if (bgManager) {
-      Vector3 v = transform.localPosition;
+      Vector3 v = Vector3.zero;
       // The offset is added to the position, so movement builds up frame by frame, and positive
       // move values scroll toward negative coordinates.
       v.x = -move.x * bgManager.scrollRate.x;

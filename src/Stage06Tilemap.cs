@@ -23,7 +23,7 @@ public class Stage06Tilemap : BaseGameObject
     {
         if (bgManager && count >= startTime)
         {
-            Vector3 pos = transform.localPosition;
+            Vector3 pos = Vector3.zero;
 
             // Gives a per-frame offset, not an absolute position, because it is added to
             // localPosition below.

@@ -158,7 +158,7 @@ public class StoryManager : MonoBehaviour
 
                         if (spriteObjWork)
                         {
-                            Destroy(spriteObjWork);
+                            Destroy(spriteObjWork.gameObject);
                         }
 
                         bgSprite.sprite = storyDataWork.GetBgSprite(captionId);

@@ -82,6 +82,7 @@ public class TutorialManager : MonoBehaviour
 		nextPageText.SetActive(true);
 		messageWork.Init();
 		message.text = messageWork.GetMessage();
+		itemCount = 0;
 	}
 
 	readonly Vector3 ItemPos = new Vector3(150f, 0f, 0f);

@@ -49,6 +49,9 @@ public class EnemyTests
 		bomb.transform.SetParent(Scenes.Game.EnemyBulletParent.transform);
 		bomb.transform.localPosition = new Vector3(100, 100, 0);
 		Play.Until(() => !bomb, 120);
+		// The enemy lookup passes over the burst, which is no enemy.
+		var near = Play.Spawn("EnemyPiece", 100, 50).GetComponent<EnemyManager>();
+		Assert.Same(near, Scenes.Game.GetEnemyObj(new Vector3(100, 100, 0)));
 		Play.Frames(2);
 		Assert.Equal(8, EnemyBullets().Length);
 		Play.Until(() => !Object.FindObjectOfType(typeof(ShotPointObj)), 20);

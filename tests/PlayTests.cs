@@ -24,10 +24,13 @@ public class PlayTests
 		Play.Stage();
 		EnemyManager e = Enemy("Enemy13", 0, 100);
 		e.life = 1;
+		// Two shots in the frame of the kill pay it once.
+		Play.Shoot(new Vector3(0, 100, 0));
 		Play.Shoot(new Vector3(0, 100, 0));
 		Play.Frames(2);
 		Assert.False(e);
 		Assert.Equal(2, Scenes.Game.EnemyParent.GetComponentsInChildren<ItemScore>(false).Length);
+		Assert.Equal(1, Scenes.Game.EnemyDestroyCount);
 		Assert.NotEmpty(EffectManager.Instance.gameObject.GetComponentsInChildren<SimpleSpriteAnime>(false));
 	}
 

@@ -29,12 +29,17 @@ public class StageTests
 	[Fact]
 	public void ABossDefeatWithABombStockedPaysTheBonus()
 	{
-		Play.Stage();
+		Play.Stage(2);
+		SaveData.data.scoreDifficult[0].clearStageNum = 5;
+		GameManager.Difficult = 1;
 		Scenes.Charger.bombStock = true;
 		Scenes.Game.GameClear = true;
 		Play.Frames(240);
 		Assert.Equal(GameManager.BombStockBonus, GameManager.GameScore);
 		Assert.Equal("BONUS 200000", GameObject.Find("Bonus").GetComponent<AsciiFontManager>().text);
+		// A first hard clear of stage 3 keeps normal's further progress.
+		Play.Until(() => SaveData.data.scoreDifficult[1].clearStageNum == 2, 300);
+		Assert.Equal(5, SaveData.data.scoreDifficult[0].clearStageNum);
 	}
 
 	[Fact]
@@ -86,6 +91,19 @@ public class StageTests
 		Play.Frames(200);
 		Assert.Equal(2, bg.scrollRate.x);
 		Assert.True(Object.FindObjectsOfType<ScrollObject>().Length < 10);
+		// A piece placed at a depth keeps it while it scrolls.
+		ScrollObject cloud = bg.gameObject.GetComponentsInChildren<ScrollObject>(false)[0];
+		cloud.transform.localPosition += Vector3.forward * 5;
+		Play.Frames(2);
+		Assert.Equal(5, cloud.transform.localPosition.z);
+
+		Play.Stage(5);
+		var tilemap = (Stage06Tilemap)Object.FindObjectOfType(typeof(Stage06Tilemap));
+		tilemap.transform.localPosition += Vector3.forward * 5;
+		float x = tilemap.transform.localPosition.x;
+		Play.Frames(2);
+		Assert.True(tilemap.transform.localPosition.x < x);
+		Assert.Equal(5, tilemap.transform.localPosition.z);
 	}
 
 	[Fact]
