@@ -67,17 +67,17 @@ public class BgManager : BaseGameObject
 		// スクロールレート変更
 		for (int i = 0; i < scrollRateList.Count; i++)
 		{
-			int frame = scrollRateList[i].frame + scrollRateList[i].time;
+			int endFrame = scrollRateList[i].frame + scrollRateList[i].time;
 
 			// A change applies on frames frame+1 through frame+time; time 0 would divide by zero.
-			if (scrollRateList[i].frame < count && frame >= count)
+			if (scrollRateList[i].frame < count && endFrame >= count)
 			{
 				scrollRate.x += scrollRateList[i].addRate.x / scrollRateList[i].time;
 				scrollRate.y += scrollRateList[i].addRate.y / scrollRateList[i].time;
 
 				// On the last frame the rate snaps to the precomputed result, dropping any float
 				// drift from the per-frame steps.
-				if (frame == count)
+				if (endFrame == count)
 				{
 					scrollRate = scrollRateResult[i];
 				}

@@ -49,7 +49,7 @@ public class BgmManager : SingletonMonoBehaviour<BgmManager> {
 	}
 
 	//抜けるフレーム（抜けるまでの間）
-	const int FataoutTime = 120;
+	const int DefaultFadeoutTime = 120;
 	const float Delay = 0.1f;
 
 	/// <summary>
@@ -80,7 +80,7 @@ public class BgmManager : SingletonMonoBehaviour<BgmManager> {
 	[SerializeField] AudioSource SourceLoop;
 
 	int volume = 0;
-	int fadeoutTime = FataoutTime;
+	int fadeoutTime = DefaultFadeoutTime;
 
 	bool fadeFlag = false;
 	int fadeCount = 0;

@@ -11,14 +11,14 @@ public class BlowEffect : BaseGameObject {
 	[SerializeField] SpriteRenderer sprite;
 	[SerializeField] List<Sprite> spriteList = new List<Sprite>();
 
-	float rotAngle = 0f;
+	float rotDir = 0f;
 
 	void Start() {
 		if(sprite) {
 			sprite.sprite = spriteList[Random.Range(0, spriteList.Count)];
 
 			//回転方向
-			rotAngle = (Random.Range(0, 2) == 0) ? 1f : -1f;
+			rotDir = (Random.Range(0, 2) == 0) ? 1f : -1f;
 
 			Tween tween = gameObject.AddComponent<Tween>();
 
@@ -31,8 +31,8 @@ public class BlowEffect : BaseGameObject {
 	void Update() {
 		//回転
 		Vector3 angle = transform.localEulerAngles;
-		// Turns 5 degrees per frame. rotAngle only gives the direction.
-		angle.z += rotAngle * RotSpeed;
+		// Turns 5 degrees per frame. rotDir only gives the direction.
+		angle.z += rotDir * RotSpeed;
 		transform.localEulerAngles = angle;
 	}
 }

@@ -34,9 +34,9 @@ public class BombBullet : Bullet {
 		base.Update();
 
 		//回転
-		float angle = 15;
+		float spinAngle = 15;
 		// circle must hold at least two entries.
-		circle[0].transform.localEulerAngles += Vector3.forward * angle;
-		circle[1].transform.localEulerAngles += Vector3.forward * angle;
+		circle[0].transform.localEulerAngles += Vector3.forward * spinAngle;
+		circle[1].transform.localEulerAngles += Vector3.forward * spinAngle;
 	}
 }

@@ -74,7 +74,7 @@ public class BombCharger : BaseGameObject {
 
 		// The hold time used is the smaller of the frames since the last absorb and
 		// bombCreateShotCount.
-		int tmp = bombCreateCount > bombCreateShotCount ? bombCreateShotCount : bombCreateCount;
+		int holdCount = bombCreateCount > bombCreateShotCount ? bombCreateShotCount : bombCreateCount;
 
 		//チャージ完了
 		if(chargeFlag) {
@@ -95,7 +95,7 @@ public class BombCharger : BaseGameObject {
 			}
 
 			//チャージ完了エフェクト
-			if((tmp > BombCreateTime) && (itemCount >= Bomb.OneLevelItemNum)) {
+			if((holdCount > BombCreateTime) && (itemCount >= Bomb.OneLevelItemNum)) {
 				//数が変わったら
 				if(itemCount > bombCreateItemNum) {
 					//爆心地ボム生成エフェクト
@@ -108,8 +108,8 @@ public class BombCharger : BaseGameObject {
 				bombCreateItemNum = itemCount;
 				count = 0;
 				bombCreateCount = 0;
-				// Zeroing tmp clears the build-up rings below on this same frame.
-				tmp = 0;
+				// Zeroing holdCount clears the build-up rings below on this same frame.
+				holdCount = 0;
 
 				//得点
 				SingletonMonoBehaviour<GameManager>.Instance.CreateScoreFont(itemCount * 2000, 0, transform.position);
@@ -125,11 +125,11 @@ public class BombCharger : BaseGameObject {
 			bombCreateCount++;
 
 			//爆心地アイテムが出る場合のエフェクト
-			if(bombCreateEffect2 && tmp != 0 && (tmp <= 90) && (itemCount >= Bomb.OneLevelItemNum)) {
+			if(bombCreateEffect2 && holdCount != 0 && (holdCount <= 90) && (itemCount >= Bomb.OneLevelItemNum)) {
 				int max = 9;
 				int span = 90 / max;
 
-				if(tmp % span == 0) {
+				if(holdCount % span == 0) {
 					GameObject obj = Instantiate(bombCreateEffect2);
 					obj.transform.parent = SingletonMonoBehaviour<GameManager>.Instance.Player.transform;
 					obj.transform.localPosition = Vector3.zero;
@@ -141,7 +141,7 @@ public class BombCharger : BaseGameObject {
 		}
 
 		//エフェクト消去
-		if(tmp == 0) {
+		if(holdCount == 0) {
 			for(int i = 0; i < effectList.Count; i++) {
 				Destroy(effectList[i]);
 			}

@@ -30,11 +30,11 @@ public class Boss03 : EnemyManager {
     private EnemyManager tailParts;
     [SerializeField]
     private EnemyManager[] destroyParts = new EnemyManager[2];
-    private int coroutine1Count;
+    private int tailAttackCount;
     private bool sinMoveFlag;
     private int sinMoveCount;
     private int stateNum;
-    IEnumerator enumrator;
+    IEnumerator tailAttackRoutine;
     
 	protected override void Start () {
         // 画面外への移動
@@ -95,20 +95,20 @@ public class Boss03 : EnemyManager {
                 // 尻尾付けっぱの固定処理
                 if (tailParts) {
                     // コルーチンの開始
-                    if (coroutine1Count == StartFrame) {
-                        // The tail sequence starts only when coroutine1Count reaches StartFrame
+                    if (tailAttackCount == StartFrame) {
+                        // The tail sequence starts only when tailAttackCount reaches StartFrame
                         // and no sequence is running; the coroutine resets the counter to 0 at its
                         // end, so it repeats every cycle while the tail exists.
-                        if (enumrator == null)
-                            enumrator = Coroutine();
+                        if (tailAttackRoutine == null)
+                            tailAttackRoutine = TailAttack();
                     }
-                    coroutine1Count++;
+                    tailAttackCount++;
                 }
                 // コルーチンの実行
-                if (enumrator != null) {
-                    // The iterator is stepped by hand once per Update, so every yield in Coroutine
+                if (tailAttackRoutine != null) {
+                    // The iterator is stepped by hand once per Update, so every yield in TailAttack
                     // is exactly one boss frame and pauses while this branch is skipped.
-                    enumrator.MoveNext();
+                    tailAttackRoutine.MoveNext();
                 }
 
                 // 現在の状態で判別
@@ -182,7 +182,7 @@ public class Boss03 : EnemyManager {
     /// 180 frames, hold the bob still for StartFrame frames, then clear itself so the cycle can
     /// restart.
     /// </summary>
-    IEnumerator Coroutine() {
+    IEnumerator TailAttack() {
         // 移動量の追加
         Tween tween = gameObject.AddComponent<Tween>();
         Vector3 move = Vector3.zero;
@@ -212,10 +212,10 @@ public class Boss03 : EnemyManager {
             yield return null;
         }
         sinMoveFlag = true;
-        coroutine1Count = 0;
+        tailAttackCount = 0;
         // Clearing the field here lets Update create a new sequence; the iterator then ends on its
         // next MoveNext.
-        enumrator = null;
+        tailAttackRoutine = null;
     }
 
     /// <summary>

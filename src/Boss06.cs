@@ -344,12 +344,12 @@ public class Boss06 : EnemyManager {
             // e.g. a gap of 350 moves 200.
             move.x = LegActionX - transform.localPosition.x;
             move.y = SingletonMonoBehaviour<GameManager>.Instance.Player.transform.localPosition.y - transform.localPosition.y;
-            float outfield = 200;
-            if (Mathf.Abs(move.y) > outfield) {
+            float maxMoveY = 200;
+            if (Mathf.Abs(move.y) > maxMoveY) {
                 if (move.y > 0)
-                    move.y = outfield;
+                    move.y = maxMoveY;
                 else
-                    move.y = -outfield;
+                    move.y = -maxMoveY;
             }
             gameObject.AddComponent<Tween>().SetDistance(Tween.MoveType.FastToSlow, move, 60*2);
 

@@ -32,7 +32,7 @@ public class Enemy08 : EnemyManager {
 
 		base.Update ();
 
-		int angleCount = 460;
+		int accelCount = 460;
 
 		//弾道打ち
 		if ((count == 180) && shotPoint ) {
@@ -40,13 +40,13 @@ public class Enemy08 : EnemyManager {
 		}
 
 		//ある程度時間たったら加速する
-		if (count >= angleCount ) {
+		if (count >= accelCount ) {
 
 			
 			speed += 0.03f;
 
 			//MoveEffect設定ON
-			if( count == angleCount )
+			if( count == accelCount )
 			{
 				for( int i = 0; i < moveEffectArray.Length; i++ )
 				{

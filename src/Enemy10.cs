@@ -22,7 +22,7 @@ public class Enemy10 : EnemyManager
 	//移動用
 	[SerializeField]
 	private MoveEffect moveEffect;
-	private IEnumerator enumrator;
+	private IEnumerator moveRoutine;
 
 	protected override void Start() {
 		
@@ -48,8 +48,8 @@ public class Enemy10 : EnemyManager
 			anim.Update ( Time.fixedDeltaTime);
 		}
 
-		if (enumrator != null) {
-			enumrator.MoveNext ();
+		if (moveRoutine != null) {
+			moveRoutine.MoveNext ();
 		}
 
 		//弾道打ち
@@ -59,12 +59,12 @@ public class Enemy10 : EnemyManager
 
 		//ある程度時間たったら高速移動に入る
 		if (count == 120) {
-			enumrator = Move();
+			moveRoutine = Move();
 		}
 	}
 
 	/// <summary>
-	/// Stepped manually from Update, so each yield equals one frame; it clears enumrator itself
+	/// Stepped manually from Update, so each yield equals one frame; it clears moveRoutine itself
 	/// when done.
 	/// </summary>
 	private IEnumerator Move() {
@@ -113,7 +113,7 @@ public class Enemy10 : EnemyManager
 			yield return null;
 		}
 
-		enumrator = null;
+		moveRoutine = null;
 	}
 
 	/// <summary>

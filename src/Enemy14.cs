@@ -16,25 +16,25 @@ public class Enemy14 : EnemyManager
 
 	protected override void Start() {
 
-		Vector3 startPos = new Vector3 (300, 300, 0);
+		Vector3 pushBack = new Vector3 (300, 300, 0);
 		Vector3 vector = Vector3.zero;
 		// Only spawn positions beyond 240 vertically or 320 horizontally get a 300-unit push back
 		// toward the screen.
 		if (Mathf.Abs(transform.localPosition.y) > 240) {
 
 			if (transform.localPosition.y <= 0) {
-				vector.y = startPos.y;
+				vector.y = pushBack.y;
 			} else {
-				vector.y = -startPos.y;
+				vector.y = -pushBack.y;
 			}
 		}
 
 		if (Mathf.Abs (transform.localPosition.x) > 320) {
 
 			if (transform.localPosition.x <= 0) {
-				vector.x = startPos.x;
+				vector.x = pushBack.x;
 			} else {
-				vector.x = -startPos.x;
+				vector.x = -pushBack.x;
 			}
 		}
 

@@ -12,7 +12,7 @@ public class Enemy16 : EnemyManager {
 	private Enemy16 prev;	//前の慣性部分
 	private Enemy16 next;	//次の慣性部分
 
-	private float moveDist = 3f;
+	private float turnAngle = 3f;
 	private const int MaxNum = 10;	//慣性部分の数
 	private const float Space = 16.0f;	//慣性部分の間隔
 	private const float Speed = 3f;
@@ -31,7 +31,7 @@ public class Enemy16 : EnemyManager {
 			}
 			if (transform.localPosition.y >= 240) {
 				angle.z = 270;
-				moveDist *= -1;
+				turnAngle *= -1;
 			}
 			if (transform.localPosition.y <= -240) {
 				angle.z = 90;
@@ -93,9 +93,9 @@ public class Enemy16 : EnemyManager {
 				current = current.next;
 			}
 
-			// The head steers by moveDist degrees per frame only between frames 120 and 540.
+			// The head steers by turnAngle degrees per frame only between frames 120 and 540.
 			if (count >= 120 && count < 540) {
-				transform.localEulerAngles += Vector3.forward * moveDist;
+				transform.localEulerAngles += Vector3.forward * turnAngle;
 			}
 		}
 
@@ -113,16 +113,16 @@ public class Enemy16 : EnemyManager {
 		if (next) {
 			next.speed = Speed;
 			Enemy16 current = prev;
-			float moveDist_ = moveDist;
+			float headTurnAngle = turnAngle;
 			// Walks back to the old head to read its turn direction.
 			for (int i = 0; i < MaxNum; i++) {
 				if (!current) {
 					break;
 				}
-				moveDist_ = current.moveDist;
+				headTurnAngle = current.turnAngle;
 				current = current.prev;
 			}
-			next.moveDist = moveDist_ * -1;
+			next.turnAngle = headTurnAngle * -1;
 			next.prev = null;
 		}
 

@@ -51,16 +51,16 @@ public class Enemy17 : EnemyManager {
 				float x = -60;
 				// Vertical offset to the player, clamped to ±100; e.g. player 250 units above
 				// gives 100.
-				float speedy = (GameManager.Instance.Player.transform.localPosition.y - transform.localPosition.y);
-				float maxy = 100;
-				if (speedy >= maxy) {
-					speedy = maxy;
+				float offsetY = (GameManager.Instance.Player.transform.localPosition.y - transform.localPosition.y);
+				float maxOffsetY = 100;
+				if (offsetY >= maxOffsetY) {
+					offsetY = maxOffsetY;
 				}
 
-				if (speedy <= -maxy) {
-					speedy = -maxy;
+				if (offsetY <= -maxOffsetY) {
+					offsetY = -maxOffsetY;
 				}
-				tween.SetDistance(Tween.MoveType.Constant,new Vector3(x, speedy, 0), 20);
+				tween.SetDistance(Tween.MoveType.Constant,new Vector3(x, offsetY, 0), 20);
 
 				//DerayFoundEffect
 				moveEffect.SetEffect (20);

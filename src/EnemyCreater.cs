@@ -52,17 +52,17 @@ public class EnemyCreater : BaseGameObject
 			if (count != 0) break;
 
 			int enemyId = enemyPopList[i].id;
-            EnemyManager prefab = Instantiate(enemyPrefab.enemyList[enemyId]);
+            EnemyManager enemy = Instantiate(enemyPrefab.enemyList[enemyId]);
 
-			prefab.transform.SetParent(SingletonMonoBehaviour<GameManager>.Instance.EnemyParent.transform);
-			prefab.transform.localPosition = enemyPopList[i].pos;
-            prefab.transform.localScale = enemyPrefab.enemyList[enemyId].transform.localScale;
-            prefab.transform.localEulerAngles = Vector3.zero;
+			enemy.transform.SetParent(SingletonMonoBehaviour<GameManager>.Instance.EnemyParent.transform);
+			enemy.transform.localPosition = enemyPopList[i].pos;
+            enemy.transform.localScale = enemyPrefab.enemyList[enemyId].transform.localScale;
+            enemy.transform.localEulerAngles = Vector3.zero;
 
 			// After the last entry spawns, lastEnemy is kept and endFlag stops every later Update.
 			if(i >= enemyPopList.Count - 1)
 			{
-				lastEnemy = prefab;
+				lastEnemy = enemy;
                 endFlag = true;
 			}
 			else
@@ -101,10 +101,10 @@ public class EnemyCreater : BaseGameObject
 		enemyPopList.Insert(popCount, enemyPop);
 		popCount++;
 
-        EnemyManager prefab = Instantiate(enemyPrefab.enemyList[enemyPop.id]);
-        prefab.transform.SetParent(SingletonMonoBehaviour<GameManager>.Instance.EnemyParent.transform);
-        prefab.transform.localPosition = enemyPop.pos;
-        prefab.transform.localScale = enemyPrefab.enemyList[enemyPop.id].transform.localScale;
-        prefab.transform.localEulerAngles = Vector3.zero;
+        EnemyManager enemy = Instantiate(enemyPrefab.enemyList[enemyPop.id]);
+        enemy.transform.SetParent(SingletonMonoBehaviour<GameManager>.Instance.EnemyParent.transform);
+        enemy.transform.localPosition = enemyPop.pos;
+        enemy.transform.localScale = enemyPrefab.enemyList[enemyPop.id].transform.localScale;
+        enemy.transform.localEulerAngles = Vector3.zero;
 	}
 }

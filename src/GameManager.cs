@@ -136,8 +136,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 	/// </summary>
 	bool CheckPause() {
 		if (pauseInCheck) {
-			var enemys = FindObjectsOfType<BaseGameObject>();
-			foreach (var e in enemys) {
+			var objects = FindObjectsOfType<BaseGameObject>();
+			foreach (var e in objects) {
 				e.enabled = !pauseFlag;
 			}
 			if (!pauseFlag) {

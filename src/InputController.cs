@@ -74,7 +74,7 @@ static public class InputController
 	private static MyInput input;
 	public static bool UpdateFlag = true;
 	public static bool ResetDisplayFlag = false;
-	public static List<string> BingDisplayName = new List<string>();
+	public static List<string> BindingDisplayName = new List<string>();
 
 	public static bool inputUpdateFlag = true;
 
@@ -96,12 +96,12 @@ static public class InputController
 			{
 				for (int j = 0; j < inputActionList[i].bindings.Count; j++)
 				{
-					// Only bindings in exactly this group string are listed, so BingDisplayName
+					// Only bindings in exactly this group string are listed, so BindingDisplayName
 					// holds gamepad names in action then binding order, and UpdateDisplayName
 					// overwrites them by the same count and order.
 					if (inputActionList[i].bindings[j].groups == "Joystick;Gamepad")
 					{
-						BingDisplayName.Add(inputActionList[i].bindings[j].ToDisplayString());
+						BindingDisplayName.Add(inputActionList[i].bindings[j].ToDisplayString());
                     }
 				}
 			}
@@ -335,7 +335,7 @@ static public class InputController
 			.OnComplete(
 				operation =>
 				{
-					var _flag = false;
+					var swapped = false;
 					for (int i = 0; i < inputActionList.Count; i++)
                     {
 						for (int j = 0; j < inputActionList[i].bindings.Count; j++)
@@ -348,12 +348,12 @@ static public class InputController
                                 if (inputActionList[i].bindings[j].effectivePath == inputActionList[aid].bindings[bid].effectivePath)
                                 {
                                     inputActionList[i].ApplyBindingOverride(j, oldBinding.effectivePath);
-                                    _flag = true;
+                                    swapped = true;
                                     break;
                                 }
                             }
                         }
-                        if(_flag)
+                        if(swapped)
                         {
 							break;
                         }
@@ -388,15 +388,15 @@ static public class InputController
 
 	static private void UpdateDisplayName()
     {
-		var _count = 0;
+		var displayCount = 0;
 		for (int i = 0; i < inputActionList.Count; i++)
 		{
 			for (int j = 0; j < inputActionList[i].bindings.Count; j++)
 			{
 				if (inputActionList[i].bindings[j].groups == "Joystick;Gamepad")
 				{
-                    BingDisplayName[_count] = inputActionList[i].bindings[j].ToDisplayString();
-					_count++;
+                    BindingDisplayName[displayCount] = inputActionList[i].bindings[j].ToDisplayString();
+					displayCount++;
 				}
 			}
 		}

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Stage06Clear : BaseGameObject
 {
-    readonly Vector3 ExplpsionPos = new Vector3(320.0f, 0.0f, 0.0f);
+    readonly Vector3 ExplosionPos = new Vector3(320.0f, 0.0f, 0.0f);
     const int CameraMoveStartFrame = 200;
     const int EndFrame = 520;
 
@@ -108,7 +108,7 @@ public class Stage06Clear : BaseGameObject
                     // The explosion and the camera limit happen together once; the active check
                     // keeps the boss-size explosion from repeating.
                     SingletonMonoBehaviour<EffectManager>.Instance.CreateExplosion(
-                    ExplpsionPos, EffectManager.ExplosionSize.Boss
+                    ExplosionPos, EffectManager.ExplosionSize.Boss
                     );
                     cameraLimitObj.SetActive(true);
                 }

@@ -28,9 +28,9 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager>
 
 		InputController.Start();
 
-		if (FastRun == true)
+		if (FirstRun == true)
 		{
-			FastRun = false;
+			FirstRun = false;
 			StartCoroutine(LogoStart());
 			mainMenu.gameObject.SetActive(false);
 		}
@@ -156,7 +156,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager>
 	/// Static, so it survives scene reloads. The logo intro runs only on the first title load, and
 	/// later returns start the BGM at once.
 	/// </summary>
-	static bool FastRun = true;
+	static bool FirstRun = true;
 
 	public int ScoreRank = -1;
 

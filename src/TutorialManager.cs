@@ -32,16 +32,16 @@ public class TutorialManager : MonoBehaviour
 				// Items spawn only while the box is shown and the menu is hidden. A positive
 				// itemNum spawns that many items once per page. A value of -1 spawns one item
 				// every 10 frames for 600 frames, 60 in all.
-				int tmp = messageWork.GetItemNum();
-				if (tmp > 0)
+				int itemNum = messageWork.GetItemNum();
+				if (itemNum > 0)
 				{
 					if (itemCount == 0)
 					{
-						SingletonMonoBehaviour<GameManager>.Instance.CreateItem(ItemPos, tmp);
+						SingletonMonoBehaviour<GameManager>.Instance.CreateItem(ItemPos, itemNum);
 						itemCount++;
 					}
 				}
-				else if (tmp == -1)
+				else if (itemNum == -1)
 				{
 					if (itemCount < 600 && itemCount % 10 == 0)
 					{

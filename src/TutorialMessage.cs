@@ -39,14 +39,14 @@ public class TutorialMessage : BaseGameObject
 
 	public string GetMessage()
 	{
-		int tmp = language;
+		int languageId = language;
 		// A missing translation falls back to index 0: language 2 with only two strings reads
 		// entry 0.
-		if (tmp > messageList[id].messageList.Count - 1)
+		if (languageId > messageList[id].messageList.Count - 1)
 		{
-			tmp = 0;
+			languageId = 0;
 		}
-		return messageList[id].messageList[tmp];
+		return messageList[id].messageList[languageId];
 	}
 	public int GetItemNum()
 	{

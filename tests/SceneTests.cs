@@ -10,7 +10,7 @@ public class SceneTests
 	[Fact]
 	public void TheFirstTitleWidensTheLogoThenAKeyShowsTheMenu()
 	{
-		typeof(TitleManager).GetField("FastRun", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
+		typeof(TitleManager).GetField("FirstRun", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, true);
 		Play.Start();
 		Play.Frames(1);
 		var logo = Menus.Field<GameObject>(Scenes.Title, "titleLogo");

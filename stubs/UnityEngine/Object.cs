@@ -24,8 +24,8 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b)
 		{
-			bool aa = Alive(a), ba = Alive(b);
-			return (aa && ba) ? ReferenceEquals(a, b) : aa == ba;
+			bool aAlive = Alive(a), bAlive = Alive(b);
+			return (aAlive && bAlive) ? ReferenceEquals(a, b) : aAlive == bAlive;
 		}
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
