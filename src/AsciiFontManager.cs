@@ -84,10 +84,7 @@ public class AsciiFontManager : MonoBehaviour
             // 位置調整
             for (int i = 0; i < asciiFontList.Count; i++)
             {
-                if (asciiFontList[i] == null)
-                {
-                }
-                else
+                if (asciiFontList[i] != null)
                 {
                     // 画像反映
                     asciiFontList[i].sprite.sprite = SpriteList[(int)text[i]];

@@ -157,7 +157,7 @@ public class Boss06 : EnemyManager {
             /*  行動のコール  */
             if(beamAction != null)
                 beamAction.MoveNext();
-            if((blockAction != null))
+            if(blockAction != null)
                 blockAction.MoveNext();
             if (legAction != null)
                 legAction.MoveNext();

@@ -41,7 +41,7 @@ public class Fade : SingletonMonoBehaviour<Fade>
 		span = startSpan;
 		// Alpha moves addNum per step, one step every span frames. For example, 60 frames and span
 		// 1 gives 1/60 per frame, so a full fade takes about startTime frames.
-		addNum = (1.0f / (float)startTime) * startSpan;
+		addNum = (1.0f / startTime) * startSpan;
     }
 
     void Update()
@@ -98,7 +98,7 @@ public class Fade : SingletonMonoBehaviour<Fade>
             count = cnt;
             fadeType = FadeType.Out;
             // cnt should not be 0, because it is the divisor here.
-            addNum = (1.0f / (float)cnt) * span;
+            addNum = (1.0f / cnt) * span;
 			this.span = span;
         }
     }

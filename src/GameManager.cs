@@ -338,7 +338,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
 				// The bonus is the combo count cubed, e.g. 10 kills give 1000 before the
 				// extra-life cut. int overflow starts above 1290 kills.
-				CreateScoreFont((int)CheckScoreNum(EnemyDestroyCount * EnemyDestroyCount * EnemyDestroyCount), EnemyDestroyCount,
+				CreateScoreFont(CheckScoreNum(EnemyDestroyCount * EnemyDestroyCount * EnemyDestroyCount), EnemyDestroyCount,
 				destroyCountEffect.transform.localPosition);
 				EnemyDestroyCount = 0;
 				EnemyDestroyCountTime = -1;
@@ -551,7 +551,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 			item.transform.SetParent(EnemyParent.transform);
 			item.transform.localPosition = Common.GetRandomVector(32, 8) + pos;
 			item.gameObject.AddComponent<Tween>().SetDistance(Tween.MoveType.FastToSlow,
-			(item.transform.localPosition - pos) * 2, global::ItemScore.DestroyTime);
+			(item.transform.localPosition - pos) * 2, ItemScore.DestroyTime);
 		}
 
 		if (Difficult > 0) {
@@ -586,7 +586,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 
 	public bool CheckEnemyNum(int num) {
 		// True only when the parent exists and its child count matches exactly.
-		return !!EnemyParent && EnemyParent.transform.childCount == num;
+		return EnemyParent && EnemyParent.transform.childCount == num;
 	}
 
 	//スコア以外のスタティックデータをセット

@@ -182,10 +182,9 @@ static public class InputController
 
             for (int i = 0; i < listButton.Count; i++)
             {
-                bool key = false;
                 // Index i + 1 skips Move at 0, so the Button enum order must match the actions
                 // array after Move.
-                key = inputActionList[(i + 1)].ReadValue<float>() >= InputSystem.settings.defaultButtonPressPoint;
+                bool key = inputActionList[(i + 1)].ReadValue<float>() >= InputSystem.settings.defaultButtonPressPoint;
                 // True only on the frame the state changes from up to down; the next line gives
                 // the down-to-up frame.
                 listButtonTrigger[i] = (listButton[i] ^ key) && key;

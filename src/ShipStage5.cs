@@ -35,11 +35,7 @@ public class ShipStage5 : BaseGameObject
 	{
 		transform.parent = GameManager.Instance.EnemyParent.transform;
 
-		Vector3 vector;
-		vector.x = startPos.x;
-		vector.y = startPos.y;
-		vector.z = 0;
-		transform.localPosition = vector;
+		transform.localPosition = new Vector3(startPos.x, startPos.y, 0);
 
 		// The first wait comes from entry 0; with an empty list, nothing ever moves.
 		if (0 < moveList.Count) {

@@ -98,7 +98,7 @@ public class SimpleSpriteAnime : BaseGameObject
     public void Set()
     {
             // spriteがnullならSpriteRendererを取得
-            if(! (bool) sprite) 
+            if(!sprite)
             {
                 sprite = GetComponent<SpriteRenderer>();
             }

@@ -81,7 +81,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager>
 			t.transform.localScale = scl;
 		}
 
-		if ((anyKeyFont).gameObject.activeSelf)
+		if (anyKeyFont.gameObject.activeSelf)
 		{
 			if (InputController.GetButton(InputController.Button.Shot) ||
 				InputController.GetButton(InputController.Button.Bomb) ||
