@@ -38,7 +38,7 @@ public static partial class Scenes
 
 	static void Common()
 	{
-		Obj("PixelPerfectCamera").AddComponent<Camera>();
+		Obj(GameManager.CameraName).AddComponent<Camera>();
 
 		GameObject fade = Obj("Fade");
 		Add<Fade>(fade, "sprite", Renderer(fade, 640, 480, 1000));

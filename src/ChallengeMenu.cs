@@ -50,7 +50,7 @@ public class ChallengeMenu : MenuManager {
 	protected override void PushButton() {
 		if(menuId < ChallengeMax) {
 			// menuId selects the challenge index.
-			GameManager.SetStaticData(6, menuId, false, true, false, false, 0);
+			GameManager.SetStaticData(GameManager.StageMax, menuId, false, true, false, false, 0);
 			SingletonMonoBehaviour<Fade>.Instance.SetScene("Game", 30, 3);
 		} else {
 			BackMenu();

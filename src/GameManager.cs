@@ -17,11 +17,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 	private const string UiLife = "@X";
 	private const string UiScore = "{0:D8}";
 
-	public const int BombStockBonus = 200000;				//ボム増加に必要なスコア
+	public const int BombStockBonus = 200000;				//ボムストックボーナス
 
 	public static int StageNum = 0;			//ステージ番号
 	public static int GameScore = 0;		//ゲームスコア
-	public static int PlayerLife = 3;		//プレイヤーの残機
+	public static int PlayerLife = StartPlayerLife;		//プレイヤーの残機
 	public static int ItemGetNum = 0;		//アイテムの取得数
 
 	public static int ItemNumListId = 0;                //現在のアイテム増加リストid
@@ -370,7 +370,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager> {
 	/// </summary>
 	int CheckScoreNum(int score) {
 
-		float rate = AddPlayerLife * 0.1f;
+		float rate = AddPlayerLife * GameStartMenu.AddLifeScoreRate;
 		score -= (int)(score * rate);
 
 		if(score <= 0){

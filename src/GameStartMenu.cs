@@ -25,7 +25,7 @@ public class GameStartMenu : MenuManager {
 		}
 
 		// Ignores left and right input until the open animation passes 10 frames.
-		if (animeCount < 10) {
+		if (animeCount < AnimeFrame) {
 			return;
 		}
 		
@@ -45,14 +45,14 @@ public class GameStartMenu : MenuManager {
 		} else if (menuId == 2) {
 			int axis = InputController.GetAxisRepeat(InputController.Axis.Horizontal);
 			if (axis == 1) {
-				// Wraps between the 2 difficulties in either direction. The +2 keeps the value
-				// non-negative.
-				difficult = (++difficult) % 2;
+				// Wraps between the 2 difficulties in either direction. Adding DifficultNum keeps the
+				// value non-negative.
+				difficult = (++difficult) % GameManager.DifficultNum;
 				SetDifficultText();
 				SeManager.Instance.Play(SeManager.SeType.Cursor01);
 			}
 			if (axis == -1) {
-				difficult = (--difficult + 2) % 2;
+				difficult = (--difficult + GameManager.DifficultNum) % GameManager.DifficultNum;
 				SetDifficultText();
 				SeManager.Instance.Play(SeManager.SeType.Cursor01);
 			}

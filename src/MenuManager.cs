@@ -8,7 +8,7 @@ using UnityEngine;
 /// A plain menu opens the menu set for the pushed row and hides itself.
 /// </summary>
 public class MenuManager : MonoBehaviour {
-	const int AnimeFrame = 10;
+	protected const int AnimeFrame = 10;
 
 	[SerializeField] protected List<AsciiFontManager> fontList = new List<AsciiFontManager>();
 	[SerializeField] protected List<bool> notOpenList = new List<bool>();

@@ -59,7 +59,7 @@ public class ScoreBoardMenu
       for (int i = 0; i < fontList.Count; i++) {
         // Stage numbers are zero-based; 0 to 5 print as 1 to 6 and anything from 6 up prints as
         // "ALL".
-        string s = (SaveData.data.scoreDifficult[difficultNum].scoreArray[i].stageNum < 6) ?
+        string s = (SaveData.data.scoreDifficult[difficultNum].scoreArray[i].stageNum < GameManager.StageMax) ?
           (SaveData.data.scoreDifficult[difficultNum].scoreArray[i].stageNum + 1).ToString() : "ALL";
         fontList[i].text =
           string.Format("No.{0, 2}  {1, -4}  {2, -5} {3, 10:D8}", i + 1,
@@ -85,7 +85,7 @@ public class ScoreBoardMenu
   {
     if (!nameEntry) {
       // Input is ignored during a scene fade and until the ten-frame open animation has finished.
-      if (!Fade.Instance.IsChangeScene() && animeCount >= 10) {
+      if (!Fade.Instance.IsChangeScene() && AnimeEnd()) {
         // Switching difficulty is blocked while the player's own score is shown.
         if (!nowScoreObj.gameObject.activeSelf) {
           float hori = InputController.GetAxisRepeat(InputController.Axis.Horizontal);
@@ -166,7 +166,7 @@ public class ScoreBoardMenu
           tmpStr += "_";
         }
       }
-      string s = (SaveData.data.scoreDifficult[difficultNum].scoreArray[scoreNo].stageNum < 6) ?
+      string s = (SaveData.data.scoreDifficult[difficultNum].scoreArray[scoreNo].stageNum < GameManager.StageMax) ?
         (SaveData.data.scoreDifficult[difficultNum].scoreArray[scoreNo].stageNum + 1).ToString() : "ALL";
       fontList[scoreNo].text =
   string.Format("No.{0, 2}  {1, -4}  {2, -5} {3, 10:D8}",
@@ -178,10 +178,10 @@ public class ScoreBoardMenu
     }
 
     // Runs for eleven frames, animeCount 0 to 10, taking the row height from 0 to 1.
-    if (fontList != null && animeCount <= 10) {
+    if (fontList != null && animeCount <= AnimeFrame) {
       for (int i = 0; i < fontList.Count; i++) {
         Vector3 v = fontList[i].transform.localScale;
-        v.y = animeCount / 10.0f;
+        v.y = (float)animeCount / AnimeFrame;
         fontList[i].transform.localScale = v;
       }
       animeCount++;

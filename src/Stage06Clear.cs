@@ -37,7 +37,7 @@ public class Stage06Clear : BaseGameObject
                 nonContinueEffect.SetActive(true);
             }
 
-            moveCamera = GameObject.Find("PixelPerfectCamera");
+            moveCamera = GameObject.Find(GameManager.CameraName);
             if (moveCamera)
             {
                 // Parenting to the scrolling camera keeps this sequence's objects fixed on screen
@@ -48,7 +48,7 @@ public class Stage06Clear : BaseGameObject
             if (SingletonMonoBehaviour<GameManager>.Instance.Player.GetBombStock() == true)
             {
                 //　ボムストックボーナス
-                SingletonMonoBehaviour<GameManager>.Instance.AddScore(200000);
+                SingletonMonoBehaviour<GameManager>.Instance.AddScore(GameManager.BombStockBonus);
             }
         }
         else
@@ -93,7 +93,7 @@ public class Stage06Clear : BaseGameObject
             // Triggers once, after the camera has moved 640 units (one 640-wide screen) right of
             // its start.
             if (playerEnd && playerEnd.activeSelf == false && moveCamera
-                && moveCamera.transform.localPosition.x >= 640.0f) 
+                && moveCamera.transform.localPosition.x >= GameManager.GameScreenWidth) 
             {
 
                 playerEnd.SetActive(true);

@@ -59,13 +59,13 @@ public class StageClearFont : BaseGameObject
                 font.transform.localScale = Vector3.one;
                 font.SetColor(fontColor);
 
-                // The bonus object's active state is the once-only guard, so the 200000 score is
+                // The bonus object's active state is the once-only guard, so the bonus score is
                 // added a single time.
                 if (bonusFont && bonusFont.gameObject.activeSelf == false && bonusFlag == true)
                 {
-                    SingletonMonoBehaviour<GameManager>.Instance.AddScore(200000);
+                    SingletonMonoBehaviour<GameManager>.Instance.AddScore(GameManager.BombStockBonus);
                     bonusFont.gameObject.SetActive(true);
-                    bonusFont.text += 200000;
+                    bonusFont.text += GameManager.BombStockBonus;
                 }
             }
         }

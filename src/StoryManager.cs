@@ -223,7 +223,7 @@ public class StoryManager : MonoBehaviour
         else
         {
             //　ゲームへ
-            if (GameManager.StageNum >= 6)
+            if (GameManager.StageNum >= GameManager.StageMax)
             {
                 if (GameManager.ContinueFlag == true)
                 {

@@ -10,7 +10,7 @@ public class TutorialManager : MonoBehaviour
 		SingletonMonoBehaviour<GameManager>.Instance.ChangePauseTutorialMenu(tutorialMenu);
 		SingletonMonoBehaviour<GameManager>.Instance.SetPause();
 
-		textCanvas.worldCamera = GameObject.Find("PixelPerfectCamera").GetComponent<Camera>();
+		textCanvas.worldCamera = GameObject.Find(GameManager.CameraName).GetComponent<Camera>();
 
 		//フォントのスムージングを切る
 		message.material.mainTexture.filterMode = FilterMode.Point;

@@ -63,7 +63,7 @@ public class PlayTests
 		Play.Stage();
 		Play.Spawn("ItemScore", -200, 0);
 		Play.Frames(2);
-		Assert.Equal(3, Scenes.Player.life);
+		Assert.Equal(GameManager.StartPlayerLife, Scenes.Player.life);
 		Enemy("Enemy13", -200, 0);
 		Play.Frames(2);
 		Assert.Equal(2, Scenes.Player.life);

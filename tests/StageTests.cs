@@ -52,7 +52,7 @@ public class StageTests
 		Play.Frames(2);
 		Assert.Equal(GameManager.BombStockBonus, GameManager.GameScore);
 		Assert.False(InputController.UpdateFlag);
-		var camera = GameObject.Find("PixelPerfectCamera");
+		var camera = GameObject.Find(GameManager.CameraName);
 		Play.Until(() => GameObject.Find("PlayerEnd"), 400);
 		Assert.True(camera.transform.localPosition.x >= 640);
 		Play.Until(() => Object.FindObjectOfType(typeof(StoryManager)), 400);
