@@ -117,7 +117,7 @@ public class Enemy10 : EnemyManager
 	}
 
 	/// <summary>
-	/// Public with no internal caller in this class.
+	/// Fires the wing guns; called by an animation event.
 	/// </summary>
 	public void ShotWing(){
 

@@ -83,14 +83,14 @@ public class EnemyPiece : EnemyManager {
 	//クランプ処理
 	private void Clamp () {
 
-		float xi = 320.0f;
-		float yi = 240.0f;
+		float width = 320.0f;
+		float height = 240.0f;
 		float xcut = 16.0f;
 		float ycut = 16.0f;
 
 		// Keeps the piece 16 units inside a 640x480 area, e.g. x within -304..304.
-		Vector2 min = new Vector2(-xi + xcut, -yi + ycut);
-		Vector2 max = new Vector2( xi - xcut,  yi - ycut);
+		Vector2 min = new Vector2(-width + xcut, -height + ycut);
+		Vector2 max = new Vector2( width - xcut,  height - ycut);
 
 		Vector3 pos = transform.localPosition;
 
