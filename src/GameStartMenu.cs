@@ -25,7 +25,7 @@ public class GameStartMenu : MenuManager {
 		}
 
 		// Ignores left and right input until the open animation passes 10 frames.
-		if (animeCount < AnimeFrame) {
+		if (!AnimeEnd()) {
 			return;
 		}
 		
